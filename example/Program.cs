@@ -17,6 +17,7 @@ static class Program
 		SceneManager.LoadScene (Scenes.Intro);
 		Engine.Run (1);
 		Say ("intro: menu music playing " + GameObject.Find ("MenuSound").GetComponent<AudioSource> ().isPlaying);
+		Say ("main menu: scene " + SceneManager.GetActiveScene ().buildIndex);
 
 		// Scene 1, the main menu, has no script; its Play button opens level selection.
 		SceneManager.LoadScene (Scenes.LevelSelect);
@@ -59,6 +60,9 @@ static class Program
 		Engine.Run (0.1f);
 
 		play = StartLevel ();
+		while (!play.fuelBar.transform.parent.GetComponent<Animator> ().GetBool ("Start"))
+			Engine.Run (6, 0.1f);
+		Say ($"low fuel alert: fuel {play.fuelFillAmount:F2}, alarm playing {play.fuelLowSound.isPlaying}");
 		while (SceneManager.GetActiveScene ().buildIndex == Scenes.Gameplay)
 			Engine.Run (6, 0.1f);
 		Engine.Run (1);
