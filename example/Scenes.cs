@@ -101,6 +101,7 @@ public static class Scenes
 		play.ArrowPointerScript.points = new Transform[4];
 		for (int i = 0; i < 4; i++)
 			play.ArrowPointerScript.points [i] = play.levelsPositionsContainer.GetChild (i).GetChild (1);
+		Trigger ("Road Marker", null, "ArrowPointer");
 		play.gearButton = Obj ("GearButton");
 		Obj ("Drive", play.gearButton.transform);
 		Obj ("Reverse", play.gearButton.transform, false);

@@ -506,7 +506,7 @@ public class GamePlay : MonoBehaviour
 
         // A value of 1 sends gear -1 and 0 sends gear 0. The button's two children show which one
         // is active.
-        if (gearDirection == 1)
+        if (GameConstantLocal.gearDirection == 1)
         {
             GameConstantLocal.gearDirection = 0;
             gearDirection = 0;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
@@ -22,6 +23,37 @@ static class Play
 		SceneManager.LoadScene (buildIndex);
 		Engine.Run (0.04f);
 		return Object.FindObjectOfType<T> ();
+	}
+
+	public static GamePlay Level (int levelId, Action before = null) => Scene<GamePlay> (Scenes.Gameplay, () => {
+		GameConstantLocal.LevelId = levelId;
+		before?.Invoke ();
+	});
+
+	// Mission OK, then the stations before the given one done as the scripts' own objectives count.
+	public static TargetObjectives Station (GamePlay play, int station)
+	{
+		play.onClickObjectiveok ();
+		Engine.Run (0.04f);
+		var goals = play.targetObjective.GetComponent<TargetObjectives> ();
+		for (int i = 0; i < station; i++)
+			goals.updateCount (true, true);
+		Engine.Run (0.04f);
+		return goals;
+	}
+
+	// The message Unity's physics sends the truck for one of its colliders at a trigger.
+	public static void Touch (GamePlay play, string tag, int times = 1, string message = "OnTriggerEnter")
+	{
+		Collider trigger = Object.FindObjectsOfType<Collider> ().First (c => c.CompareTag (tag));
+		for (int i = 0; i < times; i++)
+			play.carControllers.gameObject.SendMessage (message, trigger);
+	}
+
+	public static void Same (Vector3 expected, Vector3 actual)
+	{
+		Vector3 d = expected - actual;
+		Xunit.Assert.True (d.x * d.x + d.y * d.y + d.z * d.z < 1e-4, expected + " != " + actual);
 	}
 
 	public static int Active => SceneManager.GetActiveScene ().buildIndex;
