@@ -58,7 +58,7 @@ public static class Scenes
 		var selection = Add<LevelSelection> ("LevelSelection");
 		selection.buttonClick = Add<AudioSource> ("ButtonClick");
 		selection.levels = Obj ("Levels");
-		for (int i = 1; i <= 19; i++)
+		for (int i = 1; i <= 20; i++)
 			Obj ("Level " + i, selection.levels.transform, false);
 		selection.nextButton = Obj ("NextButton");
 		selection.prevButton = Obj ("PreviousButton");
