@@ -7,8 +7,6 @@ using Object = UnityEngine.Object;
 
 public class GameplayTests
 {
-	static TruckColliderController Truck (GamePlay play) => play.carControllers.GetComponent<TruckColliderController> ();
-
 	[Fact]
 	public void LevelStartPlacesTheFrozenTruckSpawnsHiddenStationsAndShowsTheMission ()
 	{
@@ -33,7 +31,7 @@ public class GameplayTests
 		Assert.Equal ("x 500", play.currentCash.text);
 		Assert.True (play.mobileTiltSteer.enabled && !play.mobileTouchSteer.enabled && !play.mobileSteerWheel.enabled);
 		Assert.True (play.rccSettings.useAccelerometerForSteering && !play.rccSettings.useSteeringWheelForSteering);
-		Assert.True (Truck (play).trailer.activeSelf && Truck (play).trailer.GetComponent<Rigidbody> ().isKinematic);
+		Assert.True (Play.Truck (play).trailer.activeSelf && Play.Truck (play).trailer.GetComponent<Rigidbody> ().isKinematic);
 		int set = Array.IndexOf (play.skyBoxMaterials, RenderSettings.skybox);
 		Assert.Same (play.roadTexture [set], play.roadMaterial.mainTexture);
 		Assert.Same (play.tree1Texture [set], play.tree1Material.mainTexture);
@@ -44,7 +42,7 @@ public class GameplayTests
 	{
 		GamePlay play = Play.Level (2);
 		Play.Same (play.positionManager.GetChild (1).position, play.carControllers.transform.position);
-		Assert.False (Truck (play).trailer.activeSelf);
+		Assert.False (Play.Truck (play).trailer.activeSelf);
 		Assert.Equal ("Level 2", play.levelNo.text);
 	}
 
@@ -55,7 +53,7 @@ public class GameplayTests
 		play.onClickObjectiveok ();
 		Engine.Run (0.1f);
 		Assert.False (play.carControllers.GetComponent<Rigidbody> ().isKinematic);
-		Assert.False (Truck (play).trailer.GetComponent<Rigidbody> ().isKinematic);
+		Assert.False (Play.Truck (play).trailer.GetComponent<Rigidbody> ().isKinematic);
 		Assert.False (play.missionScreen.activeSelf);
 		Assert.True (play.targetObjective.transform.GetChild (0).GetChild (0).gameObject.activeSelf);
 		Assert.True (play.objectiveStatemenScreen.activeSelf);
@@ -192,9 +190,9 @@ public class GameplayTests
 		play.ActivateRefilFuelScreen ();
 		Assert.Equal ("Fuel Refil Charges 350", play.fuelRefilText.text);
 		Assert.True (play.fuelRefilScreen.activeSelf);
-		Truck (play).ActivateRefilFuelScreen ();
+		Play.Truck (play).ActivateRefilFuelScreen ();
 		Assert.Equal ("Fuel Refil Charges 250", play.fuelRefilText.text);
-		Truck (play).OnClickFuelRefilOk ();
+		Play.Truck (play).OnClickFuelRefilOk ();
 		Assert.True (play.fuelFillAmount == 1 && !play.fuelRefilScreen.activeSelf);
 		play.fuelFillAmount = 0.5f;
 		play.OnClickFuelRefilOk ();

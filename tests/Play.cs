@@ -30,6 +30,8 @@ static class Play
 		before?.Invoke ();
 	});
 
+	public static TruckColliderController Truck (GamePlay play) => play.carControllers.GetComponent<TruckColliderController> ();
+
 	// Mission OK, then the stations before the given one done as the scripts' own objectives count.
 	public static TargetObjectives Station (GamePlay play, int station)
 	{

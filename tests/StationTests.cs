@@ -5,8 +5,6 @@ using Xunit;
 
 public class StationTests
 {
-	static TruckColliderController Truck (GamePlay play) => play.carControllers.GetComponent<TruckColliderController> ();
-
 	[Fact]
 	public void HitchingNeedsTwoCentreEntersAndNoWrongSide ()
 	{
@@ -21,14 +19,14 @@ public class StationTests
 		play.carControllers.gameObject.SendMessage ("OnTriggerEnter", stand.centerColliders.GetComponent<Collider> ());
 		play.carControllers.gameObject.SendMessage ("OnTriggerEnter", stand.centerColliders.GetComponent<Collider> ());
 		Engine.Run (1.1f);
-		Assert.False (Truck (play).trailer.activeSelf);
+		Assert.False (Play.Truck (play).trailer.activeSelf);
 		Play.Touch (play, "WrongCollider", 1, "OnTriggerExit");
 		Play.Touch (play, "CenterCollider");
 		Assert.False (stand.wrongSideColliders.activeSelf);
 		Play.Touch (play, "CenterCollider");
 		Engine.Run (1.1f);
-		Assert.True (Truck (play).trailer.activeSelf);
-		Assert.Same (stand.trailerMaterial.mainTexture, Truck (play).trailerMaterial.mainTexture);
+		Assert.True (Play.Truck (play).trailer.activeSelf);
+		Assert.Same (stand.trailerMaterial.mainTexture, Play.Truck (play).trailerMaterial.mainTexture);
 		Assert.False (stand.transform.parent.gameObject.activeSelf);
 		Assert.Equal (1, play.ArrowPointerScript.count);
 		Assert.Equal (1, goals.count);
@@ -40,13 +38,13 @@ public class StationTests
 		GamePlay play = Play.Level (1);
 		TargetObjectives goals = Play.Station (play, 0);
 		Transform station = goals.Objective ();
-		Vector3 towed = Truck (play).trailer.transform.position;
+		Vector3 towed = Play.Truck (play).trailer.transform.position;
 		Play.Touch (play, "DisconnectTrailer", 2);
 		Engine.Run (1.1f);
 		TrailerHandler dropped = station.GetComponentInChildren<TrailerHandler> ();
 		Play.Same (towed, dropped.transform.position);
-		Assert.Same (Truck (play).trailerMaterial.mainTexture, dropped.trailerMaterial.mainTexture);
-		Assert.False (Truck (play).trailer.activeSelf);
+		Assert.Same (Play.Truck (play).trailerMaterial.mainTexture, dropped.trailerMaterial.mainTexture);
+		Assert.False (Play.Truck (play).trailer.activeSelf);
 		Assert.False (station.GetComponent<StationHandeler> ().particalsParent.activeSelf);
 		Assert.Equal (1, goals.count);
 	}
@@ -81,7 +79,7 @@ public class StationTests
 		Engine.Run (1.3f);
 		Play.Same (station.transform.position, play.carControllers.transform.position);
 		Assert.True (!main.enabled && stationCam.GetComponent<Camera> ().enabled);
-		Assert.Same (Truck (play).fuelWaypoint, attendant.GetComponent<SWS.splineMove> ().pathContainer);
+		Assert.Same (Play.Truck (play).fuelWaypoint, attendant.GetComponent<SWS.splineMove> ().pathContainer);
 		Assert.True (attendant.GetComponent<PassengersAi> ().anim.GetBool ("FillFuel"));
 		Engine.Run (13);
 		Assert.Equal ("-350", play.deductionAnimContainer.transform.GetChild (0).GetChild (0).GetComponent<Text> ().text);
