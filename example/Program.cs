@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// The start: plays Unity's part. It loads the intro, runs frames, delivers the player's clicks and
 /// the trigger messages that Unity's physics would send, and prints what the screen shows.
 /// </summary>
-static class Program
+public static class Program
 {
 	static void Main ()
 	{
@@ -30,18 +30,18 @@ static class Program
 
 		GamePlay play = StartLevel ();
 		var truck = play.carControllers.gameObject;
-		Enter (truck, "DisconnectTrailer", 2);
+		Touch (truck, "DisconnectTrailer", 2);
 		Engine.Run (1.1f);
 		Say ($"trailer dropped: towed trailer shown {play.carControllers.GetComponent<TruckColliderController> ().trailer.activeSelf}, objective '{play.objectiveStatemenText.text}'");
-		Enter (truck, "WrongCollider", 1);
+		Touch (truck, "WrongCollider", 1);
 		Say ("wrong side touched: warning shown " + play.wrongSideText.activeSelf);
-		Exit (truck, "WrongCollider");
+		Touch (truck, "WrongCollider", 1, "OnTriggerExit");
 		Say ("wrong side left: warning shown " + play.wrongSideText.activeSelf);
-		Enter (truck, "CenterCollider", 2);
+		Touch (truck, "CenterCollider", 2);
 		Engine.Run (1.1f);
 		Say ($"trailer hitched: towed trailer shown {play.carControllers.GetComponent<TruckColliderController> ().trailer.activeSelf}, objective '{play.objectiveStatemenText.text}'");
 		float fuel = play.fuelFillAmount;
-		Enter (truck, "FillGas", 2);
+		Touch (truck, "FillGas", 2);
 		Engine.Run (14.3f);
 		Say ($"refuelling at fuel {fuel:F2}: charge popup '{play.deductionAnimContainer.transform.GetChild (0).GetChild (0).GetComponent<UnityEngine.UI.Text> ().text}', cash {play.currentCash.text}");
 		Engine.Run (2);
@@ -49,7 +49,7 @@ static class Program
 		Engine.Run (3);
 		Say ($"refuelled: objective '{play.objectiveStatemenText.text}', truck can drive {play.carControllers.canControl}");
 		Engine.Run (6);
-		Enter (truck, "ParkTruck", 2);
+		Touch (truck, "ParkTruck", 2);
 		Engine.Run (1.1f);
 		Say ("truck parked: level cleared " + GameConstantLocal.LevelCleared);
 		Engine.Run (2);
@@ -93,16 +93,14 @@ static class Program
 		return play;
 	}
 
-	// Unity's physics sends the truck one message for each of its colliders that enters a trigger.
-	static void Enter (GameObject truck, string tag, int times)
+	// Unity's physics sends the truck one message for each of its colliders that enters or leaves
+	// the active trigger with this tag.
+	public static void Touch (GameObject truck, string tag, int times = 1, string message = "OnTriggerEnter")
 	{
 		Collider trigger = Object.FindObjectsOfType<Collider> ().First (c => c.CompareTag (tag));
 		for (int i = 0; i < times; i++)
-			truck.SendMessage ("OnTriggerEnter", trigger);
+			truck.SendMessage (message, trigger);
 	}
-
-	static void Exit (GameObject truck, string tag) =>
-		truck.SendMessage ("OnTriggerExit", Object.FindObjectsOfType<Collider> ().First (c => c.CompareTag (tag)));
 
 	static void Say (string line) => Console.WriteLine ("> " + line);
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
@@ -44,13 +43,8 @@ static class Play
 		return goals;
 	}
 
-	// The message Unity's physics sends the truck for one of its colliders at a trigger.
-	public static void Touch (GamePlay play, string tag, int times = 1, string message = "OnTriggerEnter")
-	{
-		Collider trigger = Object.FindObjectsOfType<Collider> ().First (c => c.CompareTag (tag));
-		for (int i = 0; i < times; i++)
-			play.carControllers.gameObject.SendMessage (message, trigger);
-	}
+	public static void Touch (GamePlay play, string tag, int times = 1, string message = "OnTriggerEnter") =>
+		Program.Touch (play.carControllers.gameObject, tag, times, message);
 
 	public static void Same (Vector3 expected, Vector3 actual)
 	{
