@@ -37,9 +37,10 @@ public static class Program
 		Say ("wrong side touched: warning shown " + play.wrongSideText.activeSelf);
 		Touch (truck, "WrongCollider", 1, "OnTriggerExit");
 		Say ("wrong side left: warning shown " + play.wrongSideText.activeSelf);
+		Transform connect = play.targetObjective.GetComponent<TargetObjectives> ().Objective ();
 		Touch (truck, "CenterCollider", 2);
 		Engine.Run (1.1f);
-		Say ($"trailer hitched: towed trailer shown {play.carControllers.GetComponent<TruckColliderController> ().trailer.activeSelf}, objective '{play.objectiveStatemenText.text}'");
+		Say ($"trailer hitched: towed trailer shown {play.carControllers.GetComponent<TruckColliderController> ().trailer.activeSelf}, objective '{play.objectiveStatemenText.text}', connect station shown {connect.gameObject.activeSelf}");
 		float fuel = play.fuelFillAmount;
 		Touch (truck, "FillGas", 2);
 		Engine.Run (14.3f);
@@ -94,10 +95,14 @@ public static class Program
 	}
 
 	// Unity's physics sends the truck one message for each of its colliders that enters or leaves
-	// the active trigger with this tag.
+	// the trigger with this tag that it drives into: the current objective's own, else the first active one.
 	public static void Touch (GameObject truck, string tag, int times = 1, string message = "OnTriggerEnter")
 	{
-		Collider trigger = Object.FindObjectsOfType<Collider> ().First (c => c.CompareTag (tag));
+		var goals = Object.FindObjectOfType<TargetObjectives> ();
+		Transform station = goals ? goals.Objective () : null;
+		bool AtStation (Transform t) => t && (t == station || AtStation (t.parent));
+		Collider[] triggers = Object.FindObjectsOfType<Collider> ().Where (c => c.CompareTag (tag)).ToArray ();
+		Collider trigger = triggers.FirstOrDefault (c => AtStation (c.transform)) ?? triggers [0];
 		for (int i = 0; i < times; i++)
 			truck.SendMessage (message, trigger);
 	}

@@ -50,6 +50,21 @@ public class StationTests
 	}
 
 	[Fact]
+	public void HitchingAfterADropTakesTheConnectStandAndLeavesTheDroppedTrailer ()
+	{
+		GamePlay play = Play.Level (1);
+		TargetObjectives goals = Play.Station (play, 0);
+		Transform disconnect = goals.Objective ();
+		Play.Touch (play, "DisconnectTrailer", 2);
+		Engine.Run (1.1f);
+		Transform connect = goals.Objective ();
+		Play.Touch (play, "CenterCollider", 2);
+		Engine.Run (1.1f);
+		Assert.False (connect.gameObject.activeSelf);
+		Assert.True (disconnect.GetComponentInChildren<TrailerHandler> ().gameObject.activeInHierarchy);
+	}
+
+	[Fact]
 	public void ParkingMovesTheTruckToTheStationAndTakesControl ()
 	{
 		GamePlay play = Play.Level (1);
