@@ -33,7 +33,7 @@ public class StationTests
 	}
 
 	[Fact]
-	public void DroppingLeavesTheTrailerAtTheStation ()
+	public void DroppingLeavesTheTrailerAtTheStationAndTheNextHitchTakesTheConnectStand ()
 	{
 		GamePlay play = Play.Level (1);
 		TargetObjectives goals = Play.Station (play, 0);
@@ -47,21 +47,11 @@ public class StationTests
 		Assert.False (Play.Truck (play).trailer.activeSelf);
 		Assert.False (station.GetComponent<StationHandeler> ().particalsParent.activeSelf);
 		Assert.Equal (1, goals.count);
-	}
-
-	[Fact]
-	public void HitchingAfterADropTakesTheConnectStandAndLeavesTheDroppedTrailer ()
-	{
-		GamePlay play = Play.Level (1);
-		TargetObjectives goals = Play.Station (play, 0);
-		Transform disconnect = goals.Objective ();
-		Play.Touch (play, "DisconnectTrailer", 2);
-		Engine.Run (1.1f);
 		Transform connect = goals.Objective ();
 		Play.Touch (play, "CenterCollider", 2);
 		Engine.Run (1.1f);
 		Assert.False (connect.gameObject.activeSelf);
-		Assert.True (disconnect.GetComponentInChildren<TrailerHandler> ().gameObject.activeInHierarchy);
+		Assert.True (dropped.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
