@@ -99,10 +99,9 @@ public static class Program
 	public static void Touch (GameObject truck, string tag, int times = 1, string message = "OnTriggerEnter")
 	{
 		var goals = Object.FindObjectOfType<TargetObjectives> ();
-		Transform station = goals ? goals.Objective () : null;
-		bool AtStation (Transform t) => t && (t == station || AtStation (t.parent));
+		StationHandeler station = goals ? goals.Objective ().GetComponent<StationHandeler> () : null;
 		Collider[] triggers = Object.FindObjectsOfType<Collider> ().Where (c => c.CompareTag (tag)).ToArray ();
-		Collider trigger = triggers.FirstOrDefault (c => AtStation (c.transform)) ?? triggers [0];
+		Collider trigger = triggers.FirstOrDefault (c => station && c.GetComponentInParent<StationHandeler> () == station) ?? triggers [0];
 		for (int i = 0; i < times; i++)
 			truck.SendMessage (message, trigger);
 	}
