@@ -448,8 +448,9 @@ public class GamePlay : MonoBehaviour
     public void onClickRestart()
     {
         buttonClick.Play();
-        // This must come before loading, or the reloaded scene starts paused.
+        // This must come before loading, or the reloaded scene starts paused and muted.
         Time.timeScale = 1;
+        AudioListener.volume = PlayerPrefs.GetFloat("MasterVolume");
         loadingScreen.SetActive(true);
         if (PlayerPrefs.GetInt("Ads") == 0)
         {
@@ -462,6 +463,7 @@ public class GamePlay : MonoBehaviour
     {
         buttonClick.Play();
         Time.timeScale = 1;
+        AudioListener.volume = PlayerPrefs.GetFloat("MasterVolume");
         if (PlayerPrefs.GetInt("Ads") == 0)
         {
             AdsManagerKG.ShowVideoInterstitial();

@@ -69,18 +69,20 @@ public class SmoothCameraAdvanced : MonoBehaviour
 		foreach(RaycastHit col in rch)
 		{
 			Renderer rend = col.collider.GetComponent<Renderer>();
+			if(!rend)
+				continue;
 			string name = rend.gameObject.name;
 			if(!m_renderers.ContainsKey(name))
 			{
 				m_renderers[name] = new RendererEx();
 				m_renderers[name].renderer = rend;
 				m_renderers[name].shader = rend.material.shader;
-				m_renderers2[name] = m_renderers[name];
 				rend.material.shader = Shader.Find("Transparent/Diffuse");
 				Color tmp = rend.material.color;
 				tmp.a = alphaColor;
 				rend.material.color = tmp;
 			}
+			m_renderers2[name] = m_renderers[name];
 			
 			
 		}

@@ -221,7 +221,7 @@ public class TruckColliderController : MonoBehaviour
         yield return new WaitForSeconds(1f);
         GetComponent<Rigidbody>().isKinematic = true;
         GetComponent<RCC_CarControllerV3>().canControl = false;
-        transform.position = stationHandeler.transform.localPosition;
+        transform.position = stationHandeler.transform.position;
         stationHandeler.particalsParent.SetActive(false);
         GetComponent<Rigidbody>().isKinematic = false;
 

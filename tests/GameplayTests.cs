@@ -155,14 +155,15 @@ public class GameplayTests
 		Assert.True (Time.timeScale == 1 && AudioListener.volume == 0.7f && !play.pauseMenu.activeSelf);
 		play.onClickPause ();
 		play.onClickRestart ();
-		Assert.True (Time.timeScale == 1 && play.loadingScreen.activeSelf);
+		Assert.True (Time.timeScale == 1 && AudioListener.volume == 0.7f && play.loadingScreen.activeSelf);
 		Engine.Run (0.04f);
 		GamePlay restarted = Object.FindObjectOfType<GamePlay> ();
 		Assert.NotSame (play, restarted);
+		restarted.onClickPause ();
 		restarted.onClickMainMenu ();
 		Engine.Run (0.04f);
 		Assert.Equal (Scenes.MainMenu, Play.Active);
-		Assert.True (menuMusic.isPlaying);
+		Assert.True (menuMusic.isPlaying && AudioListener.volume == 0.7f);
 	}
 
 	[Fact]

@@ -60,6 +60,7 @@ public class StationTests
 		GamePlay play = Play.Level (1);
 		TargetObjectives goals = Play.Station (play, 3);
 		Transform station = goals.Objective ();
+		station.parent.position = new Vector3 (3, 0, 7);
 		Play.Touch (play, "ParkTruck");
 		Engine.Run (1.1f);
 		Assert.True (play.carControllers.canControl);
