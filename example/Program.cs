@@ -30,9 +30,10 @@ public static class Program
 
 		GamePlay play = StartLevel ();
 		var truck = play.carControllers.gameObject;
+		GameObject towed = truck.GetComponent<TruckColliderController> ().trailer;
 		Touch (truck, "DisconnectTrailer", 2);
 		Engine.Run (1.1f);
-		Say ($"trailer dropped: towed trailer shown {play.carControllers.GetComponent<TruckColliderController> ().trailer.activeSelf}, objective '{play.objectiveStatemenText.text}'");
+		Say ($"trailer dropped: towed trailer shown {towed.activeSelf}, objective '{play.objectiveStatemenText.text}'");
 		Touch (truck, "WrongCollider", 1);
 		Say ("wrong side touched: warning shown " + play.wrongSideText.activeSelf);
 		Touch (truck, "WrongCollider", 1, "OnTriggerExit");
@@ -40,7 +41,7 @@ public static class Program
 		Transform connect = play.targetObjective.GetComponent<TargetObjectives> ().Objective ();
 		Touch (truck, "CenterCollider", 2);
 		Engine.Run (1.1f);
-		Say ($"trailer hitched: towed trailer shown {play.carControllers.GetComponent<TruckColliderController> ().trailer.activeSelf}, objective '{play.objectiveStatemenText.text}', connect station shown {connect.gameObject.activeSelf}");
+		Say ($"trailer hitched: towed trailer shown {towed.activeSelf}, objective '{play.objectiveStatemenText.text}', connect station shown {connect.gameObject.activeSelf}");
 		float fuel = play.fuelFillAmount;
 		Touch (truck, "FillGas", 2);
 		Engine.Run (14.3f);
