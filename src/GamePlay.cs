@@ -91,7 +91,7 @@ public class GamePlay : MonoBehaviour
     private void Awake()
     {
         // LevelId is 1-based, so level 1 spawns the truck at positionManager child 0.
-        tempBus = Instantiate((Transform)rccDemoScript.selectableVehicles[PlayerPrefs.GetInt("SelectedVehicle")].transform, positionManager.GetChild(GameConstantLocal.LevelId - 1).transform.position, positionManager.GetChild(GameConstantLocal.LevelId - 1).transform.rotation);
+        tempBus = Instantiate(rccDemoScript.selectableVehicles[PlayerPrefs.GetInt("SelectedVehicle")].transform, positionManager.GetChild(GameConstantLocal.LevelId - 1).transform.position, positionManager.GetChild(GameConstantLocal.LevelId - 1).transform.rotation);
         carControllers = tempBus.GetComponent<RCC_CarControllerV3>();
         // The truck stays kinematic until onClickObjectiveok, so it cannot move while the mission
         // screen is open.
@@ -338,7 +338,7 @@ public class GamePlay : MonoBehaviour
     }
     public IEnumerator DeductionAnim(int DeductionString)
     {
-        GameObject tempObject = Instantiate(deductionAnimPrefab, deductionAnimContainer.transform) as GameObject;
+        GameObject tempObject = Instantiate(deductionAnimPrefab, deductionAnimContainer.transform);
         tempObject.transform.GetChild(0).GetComponent<Text>().text = "-" + DeductionString.ToString();
         tempObject.SetActive(true);
         yield return new WaitForSeconds(2f);

@@ -76,11 +76,7 @@ public class TargetObjectives : MonoBehaviour
 	// Type of return is transform
 	public Transform Objective()
 	{	
-		// return a gameobject  to the user program 
-		GameObject returningObj = children [count].gameObject;
-		Transform returningObjTransform = returningObj.transform;
-		// Return gameobject
-		return returningObjTransform;
+		return children [count].transform;
 	}
 
 	// function is used to get the next objective 

@@ -290,9 +290,8 @@ public class TruckColliderController : MonoBehaviour
     {
         // This screen charges 5 per percent missing. With fuelFillAmount 0.5, the charge is
         // floor(0.5 * 500) = 250.
-        int fuelCharges = (int)Mathf.FloorToInt((1 - gamePlayScript.fuelFillAmount)*100 * 5);
-        var amount = "Fuel Refil Charges " + fuelCharges;
-        gamePlayScript.fuelRefilText.text = amount;
+        int fuelCharges = Mathf.FloorToInt((1 - gamePlayScript.fuelFillAmount)*100 * 5);
+        gamePlayScript.fuelRefilText.text = "Fuel Refil Charges " + fuelCharges;
         gamePlayScript.fuelRefilScreen.SetActive(true);
     }
 
