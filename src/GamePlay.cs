@@ -87,16 +87,16 @@ public class GamePlay : MonoBehaviour
     public bool fadeOnStart = true;
     public bool fadeOnExit = true;
     AsyncOperation async;
-    Transform tempBus;
+    Transform truck;
     private void Awake()
     {
         // LevelId is 1-based, so level 1 spawns the truck at positionManager child 0.
-        tempBus = Instantiate(rccDemoScript.selectableVehicles[PlayerPrefs.GetInt("SelectedVehicle")].transform, positionManager.GetChild(GameConstantLocal.LevelId - 1).transform.position, positionManager.GetChild(GameConstantLocal.LevelId - 1).transform.rotation);
-        carControllers = tempBus.GetComponent<RCC_CarControllerV3>();
+        truck = Instantiate(rccDemoScript.selectableVehicles[PlayerPrefs.GetInt("SelectedVehicle")].transform, positionManager.GetChild(GameConstantLocal.LevelId - 1).transform.position, positionManager.GetChild(GameConstantLocal.LevelId - 1).transform.rotation);
+        carControllers = truck.GetComponent<RCC_CarControllerV3>();
         // The truck stays kinematic until onClickObjectiveok, so it cannot move while the mission
         // screen is open.
         carControllers.GetComponent<Rigidbody>().isKinematic = true;
-        rccCameraScript.playerCar = tempBus;
+        rccCameraScript.playerCar = truck;
         rccCameraScript.enabled = true;
 
         lifterThrottle.SetActive(false);
@@ -175,7 +175,7 @@ public class GamePlay : MonoBehaviour
         engineButtonImage.transform.GetChild(0).transform.GetComponent<Text>().text = "Start";
         engineButtonImage.transform.GetChild(1).gameObject.SetActive(false);
         // Truck child 5 is shown only while the engine is on and the game is not paused.
-        tempBus.transform.GetChild(5).gameObject.SetActive(false);
+        truck.transform.GetChild(5).gameObject.SetActive(false);
         menuSound = GameObject.Find("MenuSound");
         if (menuSound)
         {
@@ -324,8 +324,8 @@ public class GamePlay : MonoBehaviour
     public void ActivateRefilFuelScreen()
     {
         // Cost is 7 per hundredth of missing fuel. For example, fuel at 0.5 gives 350.
-        int chargesMultiplier = Mathf.FloorToInt((1 - fuelFillAmount) * 100 * 7);
-        fuelRefilText.text = "Fuel Refil Charges " + chargesMultiplier.ToString();
+        int fuelCharges = Mathf.FloorToInt((1 - fuelFillAmount) * 100 * 7);
+        fuelRefilText.text = "Fuel Refil Charges " + fuelCharges.ToString();
         fuelRefilScreen.SetActive(true);
     }
     public void OnClickFuelRefilOk()
@@ -336,15 +336,15 @@ public class GamePlay : MonoBehaviour
         fuelFillAmount = 1f;
         fuelRefilScreen.SetActive(false);
     }
-    public IEnumerator DeductionAnim(int DeductionString)
+    public IEnumerator DeductionAnim(int deduction)
     {
         GameObject tempObject = Instantiate(deductionAnimPrefab, deductionAnimContainer.transform);
-        tempObject.transform.GetChild(0).GetComponent<Text>().text = "-" + DeductionString.ToString();
+        tempObject.transform.GetChild(0).GetComponent<Text>().text = "-" + deduction.ToString();
         tempObject.SetActive(true);
         yield return new WaitForSeconds(2f);
         tempObject.SetActive(false);
         // Cash is deducted only after the 2-second popup ends, and the wait runs in scaled time.
-        PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") - DeductionString);
+        PlayerPrefs.SetInt("CurrentCash", PlayerPrefs.GetInt("CurrentCash") - deduction);
         currentCash.text="x "+ PlayerPrefs.GetInt("CurrentCash");
     }
     public void EngineButton()
@@ -357,7 +357,7 @@ public class GamePlay : MonoBehaviour
             engineButtonImage.transform.GetChild(0).transform.GetComponent<Text>().text = "Stop";
             engineButtonImage.transform.GetChild(1).gameObject.SetActive(false);
             engineOn = true;
-            tempBus.transform.GetChild(5).gameObject.SetActive(true);
+            truck.transform.GetChild(5).gameObject.SetActive(true);
         }
 
         else
@@ -366,7 +366,7 @@ public class GamePlay : MonoBehaviour
             engineButtonImage.transform.GetChild(0).transform.GetComponent<Text>().text = "Start";
             engineOnIndicator.SetActive(true);
             engineOn = false;
-            tempBus.transform.GetChild(5).gameObject.SetActive(false);
+            truck.transform.GetChild(5).gameObject.SetActive(false);
         }
 
     }
@@ -430,7 +430,7 @@ public class GamePlay : MonoBehaviour
     public void onClickPause()
     {
         buttonClick.Play();
-        tempBus.transform.GetChild(5).gameObject.SetActive(false);
+        truck.transform.GetChild(5).gameObject.SetActive(false);
         AudioListener.volume = 0;
         pauseMenu.SetActive(true);
         // Time.timeScale persists across scene loads, so every exit path sets it back to 1.
@@ -439,7 +439,7 @@ public class GamePlay : MonoBehaviour
     public void onClickResume()
     {
         buttonClick.Play();
-        tempBus.transform.GetChild(5).gameObject.SetActive(true);
+        truck.transform.GetChild(5).gameObject.SetActive(true);
         AudioListener.volume = PlayerPrefs.GetFloat("MasterVolume");
 
         Time.timeScale = 1;
@@ -493,7 +493,7 @@ public class GamePlay : MonoBehaviour
         engineButtonImage.sprite = engineButtonSprits[0];
         engineButtonImage.transform.GetChild(0).transform.GetComponent<Text>().text = "Start";
         engineButtonImage.transform.GetChild(1).gameObject.SetActive(false);
-        tempBus.transform.GetChild(5).gameObject.SetActive(false);
+        truck.transform.GetChild(5).gameObject.SetActive(false);
         targetObjective.SetActive(true);
     }
     public void ChangeGear()
