@@ -25,7 +25,7 @@ public class TruckColliderController : MonoBehaviour
     public bool busParked;
     public Animator busDoors;
 
-    private GameObject StationCam;
+    private GameObject stationCamera;
     public GameObject pickWaypoints;
     public GameObject dropWaypoints;
 
@@ -38,7 +38,7 @@ public class TruckColliderController : MonoBehaviour
     void Start()
     {
         positionRandom = 0;
-        StationCam = GameObject.FindGameObjectWithTag("StationCamera");
+        stationCamera = GameObject.FindGameObjectWithTag("StationCamera");
         // This replaces any inspector value. A GamePlay must exist in the scene, because its
         // wrongSideText is read next.
         gamePlayScript = FindObjectOfType<GamePlay>();
@@ -245,14 +245,14 @@ public class TruckColliderController : MonoBehaviour
         transform.position = stationHandeler.transform.position;
         transform.rotation = stationHandeler.transform.rotation;
         trailer.transform.localRotation = Quaternion.Euler(0, 0, 0);
-        StationCam.GetComponentInParent<RCC_Camera>().transform.position = stationHandeler.mainCamTransForm.position;
-        StationCam.GetComponentInParent<RCC_Camera>().transform.rotation = stationHandeler.mainCamTransForm.rotation;
-        StationCam.transform.position = stationHandeler.stationCamTransform.transform.position;
-        StationCam.transform.rotation = stationHandeler.stationCamTransform.transform.rotation;
+        stationCamera.GetComponentInParent<RCC_Camera>().transform.position = stationHandeler.mainCamTransForm.position;
+        stationCamera.GetComponentInParent<RCC_Camera>().transform.rotation = stationHandeler.mainCamTransForm.rotation;
+        stationCamera.transform.position = stationHandeler.stationCamTransform.transform.position;
+        stationCamera.transform.rotation = stationHandeler.stationCamTransform.transform.rotation;
         // The main camera is the station camera's parent. It stays off until the last step
         // restores it 6 s after control returns.
-        StationCam.transform.parent.GetComponent<Camera>().enabled = false;
-        StationCam.GetComponent<Camera>().enabled = true;
+        stationCamera.transform.parent.GetComponent<Camera>().enabled = false;
+        stationCamera.GetComponent<Camera>().enabled = true;
         stationHandeler.particalsParent.SetActive(false);
 
         // Child 0 of fuelPerson must carry both splineMove and PassengersAi.
@@ -276,13 +276,13 @@ public class TruckColliderController : MonoBehaviour
         GameConstantLocal.pauseFuel = false;
         GetComponent<Rigidbody>().isKinematic = false;
         GetComponent<RCC_CarControllerV3>().canControl = true;
-        StationCam.GetComponent<Camera>().GetComponent<StationCam>().animCam = true;
-        StationCam.GetComponent<Camera>().GetComponent<StationCam>().enabled = true;
+        stationCamera.GetComponent<Camera>().GetComponent<StationCam>().animCam = true;
+        stationCamera.GetComponent<Camera>().GetComponent<StationCam>().enabled = true;
         yield return new WaitForSeconds(6);
-        StationCam.transform.parent.GetComponent<Camera>().enabled = true;
-        StationCam.GetComponent<Camera>().enabled = false;
-        StationCam.GetComponent<Camera>().GetComponent<StationCam>().enabled = false;
-        StationCam.GetComponent<Camera>().GetComponent<StationCam>().animCam = false;
+        stationCamera.transform.parent.GetComponent<Camera>().enabled = true;
+        stationCamera.GetComponent<Camera>().enabled = false;
+        stationCamera.GetComponent<Camera>().GetComponent<StationCam>().enabled = false;
+        stationCamera.GetComponent<Camera>().GetComponent<StationCam>().animCam = false;
 
     }
 
