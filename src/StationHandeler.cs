@@ -172,10 +172,10 @@ public class StationHandeler : MonoBehaviour
 		} 
 		gamePlay.objectiveStatemenScreen.SetActive (true);
 		// Hides the objective screen after 8 seconds.
-		StartCoroutine (ActivateTrailer(8));
+		StartCoroutine (HideObjectiveScreen(8));
 	}
 
-	IEnumerator ActivateTrailer(float w)
+	IEnumerator HideObjectiveScreen(float w)
 	{
 		// WaitForSeconds uses scaled time, so it never finishes while timeScale is 0.
 		yield return new WaitForSeconds (w);
