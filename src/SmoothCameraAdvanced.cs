@@ -19,7 +19,7 @@ public class SmoothCameraAdvanced : MonoBehaviour
 	public bool m_on;
 	public float alphaColor = 0.3f; //transparency level
 	Dictionary<string, RendererEx> m_renderers = new Dictionary<string, RendererEx>();
-	Dictionary<string, RendererEx> m_renderers2 = new Dictionary<string, RendererEx>();
+	Dictionary<string, RendererEx> m_hitRenderers = new Dictionary<string, RendererEx>();
 	bool m_cleared;
 
 	// Start is called before first Update
@@ -55,7 +55,7 @@ public class SmoothCameraAdvanced : MonoBehaviour
 	}
 	/// <summary>
 	/// Fades every renderer hit between the forklift and the camera, and keeps its original shader
-	/// once per object name. The names hit in this pass are recorded in m_renderers2.
+	/// once per object name. The names hit in this pass are recorded in m_hitRenderers.
 	/// </summary>
 	void raycastCamera()
 	{
@@ -65,10 +65,10 @@ public class SmoothCameraAdvanced : MonoBehaviour
 			pos = FIC.transform.position;
 		Vector3 dir =  GetComponentInChildren<Camera>().transform.position - pos;
 		RaycastHit[] rch = Physics.RaycastAll(pos,dir.normalized,2000);
-		m_renderers2.Clear();
-		foreach(RaycastHit col in rch)
+		m_hitRenderers.Clear();
+		foreach(RaycastHit hit in rch)
 		{
-			Renderer rend = col.collider.GetComponent<Renderer>();
+			Renderer rend = hit.collider.GetComponent<Renderer>();
 			if(!rend)
 				continue;
 			string name = rend.gameObject.name;
@@ -82,7 +82,7 @@ public class SmoothCameraAdvanced : MonoBehaviour
 				tmp.a = alphaColor;
 				rend.material.color = tmp;
 			}
-			m_renderers2[name] = m_renderers[name];
+			m_hitRenderers[name] = m_renderers[name];
 			
 			
 		}
@@ -100,7 +100,7 @@ public class SmoothCameraAdvanced : MonoBehaviour
 			Dictionary<string, RendererEx> dic = new Dictionary<string, RendererEx>();
 			foreach(KeyValuePair<string,RendererEx> kp in m_renderers)
 			{
-				if(!m_renderers2.ContainsKey(kp.Key))
+				if(!m_hitRenderers.ContainsKey(kp.Key))
 				{
 					m_renderers[kp.Key].renderer.material.shader =m_renderers[kp.Key].shader; 
 					dic[kp.Key] = m_renderers[kp.Key] ;
